@@ -23,9 +23,9 @@ public class RoadController : MonoBehaviour {
 	IEnumerator MaintainSpeed() {
 		while (true) {
 			// Speed is negative, so adding -0.2 every 0.1 s accelerates back to the original, for
-			// example -2.25 to -3 in four steps.
+			// example -2.25 to -3 in four steps, the last one held at the original.
 			if(RoadSpeed > orignalRoadSpeed) {
-				RoadSpeed -= 0.2f;
+				RoadSpeed = Mathf.Max(RoadSpeed - 0.2f, orignalRoadSpeed);
 			}
 			yield return new WaitForSeconds(0.1f);
 		}
