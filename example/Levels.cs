@@ -202,7 +202,7 @@ public static class Levels
 			w.rocket = Weapon("Rocket", 0.3f, 0.8f, s => { s.acceleration = 12; s.xAxisRnd = 0.2f; s.destroyAtCollision = true; });
 			w.mine = Weapon("Mine", 2, 2, s => { s.useCountDown = true; s.countDownTimer = 3; });
 			w.flame = Weapon("Flame", 1, 1.5f, s => { s.acceleration = 6; s.xAxisRnd = 1; s.useDestroyTimer = true; s.destroyAtTimer = 1; });
-			w.neutron = Weapon("Neutron", 14, 20, s => { s.useDestroyTimer = true; s.destroyAtTimer = 0.5f; s.explosionDelay = 0.3f; });
+			w.neutron = Weapon("Neutron", 12, 12, s => { s.useDestroyTimer = true; s.destroyAtTimer = 0.5f; s.explosionDelay = 0.3f; });
 			(w.rocketButton, w.mineButton, w.flameButton, w.neutronButton) = (fireButtons["Rocket"], fireButtons["Mine"], fireButtons["Flame"], fireButtons["Neutron"]);
 			(w.rocketSfx, w.mineSfx, w.flameSfx, w.neutronSfx) = (Sound("rocket"), Sound("mine"), Sound("flame"), Sound("neutron"));
 		});
