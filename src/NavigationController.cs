@@ -60,9 +60,8 @@ public class NavigationController : MonoBehaviour {
 
 	void Update(){
 
-	 	// GetKey fires every frame while held; with the upgrade menu open the first frame closes
-	 	// it and later held frames quit.
-	 	if (Input.GetKey(KeyCode.Escape)) {
+	 	// GetKeyDown fires once a press, so a press that closes the upgrade menu does not quit too.
+	 	if (Input.GetKeyDown(KeyCode.Escape)) {
 			if (upgradeMenu.activeInHierarchy == false) {
 				Application.Quit();
 			} else if (upgradeMenu.activeInHierarchy == true) {

@@ -52,7 +52,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void EscapeClosesAnOpenUpgradeMenuElseQuits()
 	{
-		Do("click Upgrades", "key Escape 0.02");
+		Do("click Upgrades", "key Escape 0.2");
 		Assert.Null(Find("Upgrade Controller/Upgrades"));
 		Assert.False(Engine.quit);
 

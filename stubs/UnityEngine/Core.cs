@@ -42,6 +42,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => Engine.keysDown.Contains(key);
 	}
 
 	public static class Application
