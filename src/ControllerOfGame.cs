@@ -112,11 +112,15 @@ public class ControllerOfGame : MonoBehaviour {
 
 	public void Restart() {
 		Time.timeScale = 1;
+		// A restart from the pause menu would keep its silence; the saved sound setting holds.
+		if (PlayerPrefs.GetString("SOUND", "ON") == "ON")
+			AudioListener.volume = 1;
 		Application.LoadLevel(1);
 	}
 
 	public void Resume() {
-		AudioListener.volume = 1;
+		if (PlayerPrefs.GetString("SOUND", "ON") == "ON")
+			AudioListener.volume = 1;
 		pauseMenu.SetActive(false);
 		pauseButton.SetActive(true);
 
@@ -124,7 +128,8 @@ public class ControllerOfGame : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Silences audio and freezes time-scaled updates; Resume undoes both.
+	/// Silences audio and freezes time-scaled updates; Resume undoes both, keeping sound off when
+	/// it was switched off.
 	/// </summary>
 	public void Paused() {
 		AudioListener.volume = 0;

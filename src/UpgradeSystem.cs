@@ -107,10 +107,9 @@ public class UpgradeSystem : MonoBehaviour {
             IncrimentUpgradeValues("Step", localStep, '+', stepIncriment);
             if(costIncriment > 0)
             IncrimentUpgradeValues("Cost", localCost, '+', costIncriment);
-            // Both cost rules start from the same localCost, so when both are set the multiplied
-            // value overwrites the added one. E.g. cost 100, +50, *2 saves 200, not 300.
+            // The multiplier applies to the cost after the increment. E.g. cost 100, +50, *2 saves 300.
             if (costMultiplier > 0)
-            IncrimentUpgradeValues("Cost", localCost, '*', costMultiplier);
+            IncrimentUpgradeValues("Cost", GetUpgradeValues("Cost"), '*', costMultiplier);
         }
             // Saves and refreshes even when the purchase was refused, so the button state is
             // always recomputed.
@@ -136,8 +135,8 @@ public class UpgradeSystem : MonoBehaviour {
             stepSliderText.text = (stepSlider.value * -1).ToString() + " " + sliderTextSuffix;
         }
 
-        // Exact float equality; the purchase button hides only when Step lands on maxStep exactly.
-        if (GetUpgradeValues("Step") == maxStep)
+        // The purchase button hides once Step reaches maxStep or steps past it.
+        if (GetUpgradeValues("Step") >= maxStep)
         {
             costText.text = string.Empty;
             purchaseButton.transform.gameObject.SetActive(false);

@@ -173,17 +173,17 @@ public class VehicleController : MonoBehaviour {
     
     /// <summary>
     /// Example: from 0.5, the density drops to 0.4 after 15 seconds and to about 0.3 after 30, then
-    /// stops, since float steps land at or under 0.3.
+    /// stops; 0.3f is a float, as the steps are, so the second step ends the loop.
     /// </summary>
     IEnumerator DifficultyScale(float intervals)
     {
         while (true)
         {
-            if (spawnDensity <= 0.3)
+            if (spawnDensity <= 0.3f)
                 break;
             yield return new WaitForSeconds(intervals);
             spawnDensity -= 0.1f;
-            if (spawnDensity <= 0.3)
+            if (spawnDensity <= 0.3f)
                 break;
             
         

@@ -32,6 +32,7 @@ public class Vehicle_AI : MonoBehaviour {
     private float originalMinSpeed;
     private float originalMaxSpeed;
     private string originalTag;
+    private string originalSortingLayer;
     private float minSpeed;
     private float maxSpeed;
     private float Speed;
@@ -51,6 +52,7 @@ public class Vehicle_AI : MonoBehaviour {
         flames = transform.FindChild("Effects").FindChild("Flames").gameObject;
         explosion = transform.FindChild("Effects").FindChild("Explosion").gameObject;
         originalTag = transform.tag;
+        originalSortingLayer = carSpriteRenderer.sortingLayerName;
         mAudio = GetComponent<AudioSource>();
         gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<ControllerOfGame>();
     }
@@ -132,8 +134,8 @@ public class Vehicle_AI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Reverts effects and tag for pool reuse. Layer and sprite are reset in RandomizeCar on the
-    /// next enable, and simulatingHit is not reset here.
+    /// Reverts effects, tag and simulatingHit for pool reuse. Layer, sorting layer and sprite are
+    /// reset in RandomizeCar on the next enable.
     /// </summary>
     protected virtual void OnDisable()
     {
@@ -144,11 +146,13 @@ public class Vehicle_AI : MonoBehaviour {
         if (transform.tag != originalTag)
         transform.tag = originalTag;
         StopAllCoroutines();
+        simulatingHit = false;
     }
 
     protected void RandomizeCar()
     {
         carSpriteRenderer.sprite = vehicles[Random.Range(0, vehicles.Length)];
+        carSpriteRenderer.sortingLayerName = originalSortingLayer;
         if(gameObject.layer != LayerMask.NameToLayer("Vehicles"))
         gameObject.layer = LayerMask.NameToLayer("Vehicles");
         carSpriteRenderer.color = new Color(Random.Range(0.2f, 0.8f), Random.Range(0.2f, 0.8f), Random.Range(0.2f, 0.8f));

@@ -95,6 +95,14 @@ public class RoundTests : GameTest
 		Assert.Equal("Wreck", car.tag);
 		Assert.Equal(1, Game.score);
 		Assert.Equal(0, Count("Rocket(Clone)"));
+
+		// Back in the pool in the middle of a hit, the car takes hits again once reused.
+		car.Hit(0, 0, 0, 0, 1);
+		car.gameObject.SetActive(false);
+		car.gameObject.SetActive(true);
+		car.Hit(0, 0, 0, 0, 1);
+		Do("wait 0.1");
+		Assert.Equal("Wreck", car.tag);
 	}
 
 	[Fact]
@@ -194,6 +202,16 @@ public class RoundTests : GameTest
 		Assert.Equal("60", Shown("HUD/Counter"));
 		Do("click Resume", "wait 1.1");
 		Assert.Equal("59", Shown("HUD/Counter"));
+		Assert.Equal(1, AudioListener.volume);
+
+		PlayerPrefs.SetString("SOUND", "OFF");
+		Do("click Pause", "click Resume");
+		Assert.Equal(0, AudioListener.volume);
+
+		PlayerPrefs.SetString("SOUND", "ON");
+		Do("click Pause", "click Pause Menu/Restart", "wait 0.02");
+		Assert.Equal(1, AudioListener.volume);
+		Assert.Equal(1, Time.timeScale);
 
 		Do("click Pause", "click Pause Menu/Menu");
 		Assert.Equal(0, Engine.level);
