@@ -100,15 +100,15 @@ public class Vehicle_AI : MonoBehaviour {
     /// <summary>
     /// Further hits are ignored while one is being simulated.
     /// </summary>
-    public void Hit(float xAxisRnd, float explosionInitialForce, float torque, float explosionDelay, float explosionForce)
+    public void Hit(float xAxisRnd, float explosionInitialForce, float torque, float explosionDelay, float explosionForceTime)
     {
         if (!simulatingHit)
         {
-            StartCoroutine(SimulateHit(new Vector2(Random.Range(-xAxisRnd, xAxisRnd), explosionInitialForce), Random.Range(-torque, torque), explosionDelay, explosionForce));
+            StartCoroutine(SimulateHit(new Vector2(Random.Range(-xAxisRnd, xAxisRnd), explosionInitialForce), Random.Range(-torque, torque), explosionDelay, explosionForceTime));
         }
     }
 
-    IEnumerator SimulateHit(Vector2 explosionInitialForce, float torque, float explosionDelay, float explosionForce)
+    IEnumerator SimulateHit(Vector2 explosionInitialForce, float torque, float explosionDelay, float explosionForceTime)
     {
         simulatingHit = true;
         yield return new WaitForSeconds(explosionDelay);
@@ -125,8 +125,7 @@ public class Vehicle_AI : MonoBehaviour {
         mRB2D.velocity = Vector2.zero;
         mRB2D.AddRelativeForce(explosionInitialForce, ForceMode2D.Impulse);
         mRB2D.AddTorque(torque);
-        // explosionForce is used here as a duration in seconds, not a force.
-        yield return new WaitForSeconds(explosionForce);
+        yield return new WaitForSeconds(explosionForceTime);
         Speed = 3.5f;
         DisableSelfMove = false;
         simulatingHit = false;
