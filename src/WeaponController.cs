@@ -17,12 +17,12 @@ public class WeaponController : MonoBehaviour
     public AudioClip mineSfx;
     
     private Transform weaponSpawnPoint;
-    private UpgradeController upgadeController;
+    private UpgradeController upgradeController;
     
     void Awake()
     {
         weaponSpawnPoint = transform.FindChild("Weapon Spawn Point").transform;
-        upgadeController = GameObject.FindGameObjectWithTag("UpgradeController").GetComponent<UpgradeController>();
+        upgradeController = GameObject.FindGameObjectWithTag("UpgradeController").GetComponent<UpgradeController>();
     }
 
     void Start()
@@ -32,11 +32,11 @@ public class WeaponController : MonoBehaviour
 
     private void CheckUnlocked()
     {
-        if (upgadeController.GetUpgradeStep("Mine Locked") > 0)
+        if (upgradeController.GetUpgradeStep("Mine Locked") > 0)
             mineButton.SetActive(true);
-        if (upgadeController.GetUpgradeStep("Flame Locked") > 0)
+        if (upgradeController.GetUpgradeStep("Flame Locked") > 0)
             flameButton.SetActive(true);
-        if (upgadeController.GetUpgradeStep("Neutron Locked") > 0)
+        if (upgradeController.GetUpgradeStep("Neutron Locked") > 0)
             neutronButton.SetActive(true);
     }
 
@@ -76,30 +76,30 @@ public class WeaponController : MonoBehaviour
         if (weapon.name == "Rocket") //Kind of sloppy, but i was out of time!
         {
             //path straigth from the upgradeController, that's how bad it is!    //* -1 * 0.1f because of upgradeVal to Time conversion!
-            localFireRate = upgadeController.GetUpgradeStep("Rocket Rate") * -1 * 0.1f;
-            localFireAmount = upgadeController.GetUpgradeStep("Rocket Amount");
-            localCoolDown = upgadeController.GetUpgradeStep("Rocket CoolDown") * -1;
+            localFireRate = upgradeController.GetUpgradeStep("Rocket Rate") * -1 * 0.1f;
+            localFireAmount = upgradeController.GetUpgradeStep("Rocket Amount");
+            localCoolDown = upgradeController.GetUpgradeStep("Rocket CoolDown") * -1;
             localWeaponSfx = rocketSfx;
         }
         if (weapon.name == "Mine")
         {
-            localFireRate = upgadeController.GetUpgradeStep("Mine Rate") * -1 * 0.1f;
-            localFireAmount = upgadeController.GetUpgradeStep("Mine Amount");
-            localCoolDown = upgadeController.GetUpgradeStep("Mine CoolDown") * -1;
+            localFireRate = upgradeController.GetUpgradeStep("Mine Rate") * -1 * 0.1f;
+            localFireAmount = upgradeController.GetUpgradeStep("Mine Amount");
+            localCoolDown = upgradeController.GetUpgradeStep("Mine CoolDown") * -1;
             localWeaponSfx = mineSfx;
         }
         if (weapon.name == "Flame")
         {
             localFireRate = 0.3f;
-            localFireAmount = upgadeController.GetUpgradeStep("Flame Duration");
-            localCoolDown = upgadeController.GetUpgradeStep("Flame CoolDown") * -1;
+            localFireAmount = upgradeController.GetUpgradeStep("Flame Duration");
+            localCoolDown = upgradeController.GetUpgradeStep("Flame CoolDown") * -1;
             localWeaponSfx = flameSfx;
         }
         if (weapon.name == "Neutron")
         {
             localFireRate = 0;
             localFireAmount = 1;
-            localCoolDown = upgadeController.GetUpgradeStep("Neutron CoolDown") * -1;
+            localCoolDown = upgradeController.GetUpgradeStep("Neutron CoolDown") * -1;
             localWeaponSfx = neutronSfx;
         }
         
