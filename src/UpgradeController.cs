@@ -101,9 +101,7 @@ public class UpgradeController : MonoBehaviour {
 
 	public float GetXPCount()
 	{
-		float getXP = PlayerPrefs.GetFloat("XP", 0);
-
-		return getXP;
+		return PlayerPrefs.GetFloat("XP", 0);
 	}
 
 	/// <summary>

@@ -36,6 +36,6 @@ public static class Utilities
 
     public static float NumberPolarityToggle(float number)
     {
-        return number = number * -1;
+        return number * -1;
     }
 }
